@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using OfficeOpenXml;
+using System.IO;
 using System.Data.SqlClient;
 using System.Data;
 using PMIS_General;
@@ -28,6 +29,24 @@ public class FR_Class : DB_BaseClass
     {
         FR_Class FRC = new FR_Class();
 
+        FileInfo newFile = new FileInfo(FileName);
+
+        ExcelPackage package = new ExcelPackage(newFile);
+
+        ExcelWorksheet worksheet = package.Workbook.Worksheets[SheetName];
+
+        // Row 1 is the header; reading stops at the first row whose column A is empty.
+        for (int r = 2; (worksheet.Cells["A" + r] as ExcelRangeBase).Value != null; r++)
+        {
+            FRC.Codes.Add(DateTime.Now.Ticks.ToString());
+            FRC.Units.Add(CU((worksheet.Cells["A" + r] as ExcelRangeBase).Text));
+            FRC.Titles.Add(ET((worksheet.Cells["B" + r] as ExcelRangeBase).Text));
+            FRC.Descs.Add((worksheet.Cells["C" + r] as ExcelRangeBase).Text);
+            FRC.TDate.Add((worksheet.Cells["D" + r] as ExcelRangeBase).Text);
+            // Convert.ToDecimal turns an empty cell into 0.
+            FRC.E_Rial.Add(Convert.ToDecimal((worksheet.Cells["E" + r] as ExcelRangeBase).Value));
+            FRC.E_Euro.Add(Convert.ToDecimal((worksheet.Cells["F" + r] as ExcelRangeBase).Value));
+        }
 
         return FRC;
     }
@@ -188,10 +207,10 @@ public class FR_Class : DB_BaseClass
 
         if (Dt.Rows.Count == 0) return null;
 
-        string col1 = "rgba( 71,39,39,0.5)";
-        string col2 = "rgba(71,39,39,0.8)";
-        string col3 = "rgba( 71,39,39,0.75)";
-        string col4 = "rgba( 71,39,39,1)";
+        string col1 = "\"rgba( 71,39,39,0.5)\"";
+        string col2 = "\"rgba(71,39,39,0.8)\"";
+        string col3 = "\"rgba( 71,39,39,0.75)\"";
+        string col4 = "\"rgba( 71,39,39,1)\"";
 
         DataSets ds = new DataSets();
         ds.ChartType = Chart_Type.Bar;
