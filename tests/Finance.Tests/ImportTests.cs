@@ -52,7 +52,7 @@ public class ImportTests : DbTest
         Assert.Equal(426L, stored[0]);
         Assert.Equal(Enumerable.Range(3, 426).Sum(), Convert.ToInt32(stored[1]));
         Assert.Equal("M10", stored[2]);
-        Assert.ThrowsAny<Exception>(() => TarazMabna_Class.LoadFromExcel(file + ".bad.xlsx"));
+        Assert.Throws<FormatException>(() => TarazMabna_Class.LoadFromExcel(file + ".bad.xlsx"));
     }
 
     [Fact]
