@@ -26,7 +26,7 @@ class Program
         con.Close();
 
         TarazJari_Class tj = TarazJari_Class.LoadFromExcel(file, sheet, date);
-        Console.WriteLine("Imported " + tj.Codes.Count + " rows: " + (TarazJari_Class.AddBatchToDB(tj, date) == 1 ? "stored" : "failed"));
+        TarazJari_Class.AddBatchToDB(tj, date);
 
         foreach (Cost_Items item in Costs_Class.GetCosts(date))
             Console.WriteLine(item.ITitle + "\t" + item.ICost);
