@@ -101,6 +101,7 @@ public class Costs_Class : DB_BaseClass
         DataTable Dt = new DataTable();
         SqlDataAdapter sda = new SqlDataAdapter(Sqlcomm);
         sda.Fill(Dt);
+        Conn.Close();
 
         // A null return means no data. Callers must handle this before injecting the script.
         if (Dt.Rows.Count == 0) return null;
@@ -225,6 +226,7 @@ public class Costs_Class : DB_BaseClass
         DataTable Dt = new DataTable();
         SqlDataAdapter sda = new SqlDataAdapter(Sqlcomm);
         sda.Fill(Dt);
+        Conn.Close();
 
         if (Dt.Rows.Count == 0) return null;
         else

@@ -166,6 +166,7 @@ public class Debt_Class : DB_BaseClass
             Debt_Items DI = new Debt_Items(dr[0].ToString(), dr[1].ToString(), DF,0);
             Items.Add(DI);   
         }
+        Conn.Close();
 
         return Items;
     }

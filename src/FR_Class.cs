@@ -38,7 +38,7 @@ public class FR_Class : DB_BaseClass
         // Row 1 is the header; reading stops at the first row whose column A is empty.
         for (int r = 2; (worksheet.Cells["A" + r] as ExcelRangeBase).Value != null; r++)
         {
-            FRC.Codes.Add(DateTime.Now.Ticks.ToString());
+            FRC.Codes.Add((DateTime.Now.Ticks + r).ToString());
             FRC.Units.Add(CU((worksheet.Cells["A" + r] as ExcelRangeBase).Text));
             FRC.Titles.Add(ET((worksheet.Cells["B" + r] as ExcelRangeBase).Text));
             FRC.Descs.Add((worksheet.Cells["C" + r] as ExcelRangeBase).Text);
@@ -92,6 +92,7 @@ public class FR_Class : DB_BaseClass
         }
         catch (Exception)
         {
+            Conn.Close();
             return 0;
         }
     }
@@ -205,7 +206,7 @@ public class FR_Class : DB_BaseClass
         SqlDataAdapter sda = new SqlDataAdapter(Sqlcomm);
         sda.Fill(Dt);
 
-        if (Dt.Rows.Count == 0) return null;
+        if (Dt.Rows.Count == 0) { Conn.Close(); return null; }
 
         string col1 = "\"rgba( 71,39,39,0.5)\"";
         string col2 = "\"rgba(71,39,39,0.8)\"";
@@ -214,7 +215,7 @@ public class FR_Class : DB_BaseClass
 
         DataSets ds = new DataSets();
         ds.ChartType = Chart_Type.Bar;
-        ds.Label = "$";
+        ds.Label = "Rial";
         ds.Backgroundcolor = new List<string>();
         ds.Hovercolor = new List<string>();
         ds.data = new List<decimal>();
@@ -243,6 +244,7 @@ public class FR_Class : DB_BaseClass
         Dt = new DataTable();
         sda = new SqlDataAdapter(Sqlcomm);
         sda.Fill(Dt);
+        Conn.Close();
 
         if (Dt.Rows.Count == 0) return null;
 

@@ -37,25 +37,25 @@ public class PeymanDarJaryan_Class : DB_BaseClass
 
         int ResCols = 1;
 
-        // Searches header columns 3 to 11 for CYear. If none matches, ResCols stays 1 and the cost
-        // is read from column A.
+        // Searches header columns 3 to 11 for CYear; a year that none of them holds stops the import.
         for (int i = 3; i < 12; i++)
         {
-            if(((ws.Cells[1, i]).Value).ToString() == CYear)
+            if(((ws.Cells[1, i]).Value)?.ToString() == CYear)
             {
                 ResCols = i;
                 break;
             }
         }
+        if (ResCols == 1) throw new ArgumentException("Year " + CYear + " is not in header columns 3 to 11.", "CYear");
 
         PJ.TDate = CYear;
 
         // Starting from Row 2
         for (int i = 2; i <=62; i++)
         {
-            // The code is taken from the current tick count, so rows read within the same tick can
-            // get the same code.
-            PJ.Code.Add(DateTime.Now.Ticks.ToString());
+            // The code is the current tick count plus the row number, so rows read within the same
+            // tick still get different codes.
+            PJ.Code.Add((DateTime.Now.Ticks + i).ToString());
             PJ.MCode.Add(((ws.Cells[("A" + i.ToString())]).Value).ToString());
             PJ.Cost.Add(Convert.ToDecimal((ws.Cells[i, ResCols]).Value));
         }

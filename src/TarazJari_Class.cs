@@ -49,9 +49,9 @@ public class TarazJari_Class : DB_BaseClass
         // import even if rows follow it.
         for (int r = FirstRow + 1; (worksheet.Cells["A" + r] as ExcelRangeBase).Value != null; r++)
         {
-            // Consecutive calls can return the same tick count, so these codes are not guaranteed
-            // unique within a batch.
-            TN.Codes.Add(DateTime.Now.Ticks.ToString());
+            // Consecutive calls can return the same tick count, so the row number is added to keep
+            // the codes of a batch unique.
+            TN.Codes.Add((DateTime.Now.Ticks + r).ToString());
             string MCode = (worksheet.Cells["A" + r] as ExcelRangeBase).Value.ToString();
             TN.MCode.Add(MCode);
             // An empty title cell throws here, since Value is null.

@@ -54,9 +54,9 @@ public class TarazMabna_Class : DB_BaseClass
         // shorter one throws on a null code or title.
         for (int i = 3; i <= 428; i++)
         {
-            // Tick values may repeat between fast iterations, so Code is not a reliable unique
-            // key.
-            tn.Code.Add(DateTime.Now.Ticks.ToString());
+            // Tick values may repeat between fast iterations, so the row number is added to keep
+            // Code unique.
+            tn.Code.Add((DateTime.Now.Ticks + i).ToString());
             string MCode = (worksheet.Cells["A" + i.ToString()] as ExcelRangeBase).Value.ToString();
             tn.MCode.Add(MCode);
             string MTitle = (worksheet.Cells["B" + i.ToString()] as ExcelRangeBase).Value.ToString();

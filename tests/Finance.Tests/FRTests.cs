@@ -19,7 +19,7 @@ public class FRTests : DbTest
         Assert.Equal(1, FR_Class.AddBatchToDB(fr));
 
         string script = FR_Class.DrawEarnedChart("139901", "139902");
-        Assert.Contains("new Chart(canvas1, {type: \"bar\", data: { labels: [\"139901\",\"139902\"], datasets: [{ type: \"bar\", label: \"$\", data: [1000,300], backgroundColor: [\"rgba( 71,39,39,0.5)\",\"rgba( 71,39,39,0.5)\"]", script);
+        Assert.Contains("new Chart(canvas1, {type: \"bar\", data: { labels: [\"139901\",\"139902\"], datasets: [{ type: \"bar\", label: \"Rial\", data: [1000,300], backgroundColor: [\"rgba( 71,39,39,0.5)\",\"rgba( 71,39,39,0.5)\"]", script);
         Assert.Contains("new Chart(canvas2, {type: \"bar\", data: { labels: [\"139901\",\"139902\"], datasets: [{ type: \"bar\", label: \"Euro\", data: [50.5,20]", script);
         Assert.Null(FR_Class.DrawEarnedChart("140001", "140012"));
     }

@@ -68,6 +68,7 @@ public class ImportTests : DbTest
         PeymanDarJaryan_Class pj = PeymanDarJaryan_Class.LoadFromExcel(file, "1399");
         Assert.Equal(61, pj.Cost.Count);
         Assert.Equal(20m, pj.Cost[0]);
+        Assert.Throws<ArgumentException>(() => PeymanDarJaryan_Class.LoadFromExcel(file, "1390"));
         PeymanDarJaryan_Class.AddBatchToDB(pj);
 
         var stored = Query("SELECT COUNT(*), SUM(Cost) FROM PeymanDarJaryan WHERE TDate = '1399'").Rows[0];
