@@ -231,8 +231,8 @@ public class FR_Class : DB_BaseClass
 
         List<DataSets> dss = new List<DataSets>();
         dss.Add(ds);
-        ChartJS_Class ss = new ChartJS_Class(items, dss, Chart_Type.Bar, "animation:{animateScale: true}");
-        string graph1 = ss.GenerateChartJS();
+        ChartJS_Class chart = new ChartJS_Class(items, dss, Chart_Type.Bar, "animation:{animateScale: true}");
+        string graph1 = chart.GenerateChartJS();
 
         SqlComm = @"SELECT LEFT(T.TDate,6), SUM(T.E_Euro)
         FROM [dbo].[Financial_Resources] T
@@ -265,8 +265,8 @@ public class FR_Class : DB_BaseClass
 
         dss = new List<DataSets>();
         dss.Add(ds);
-        ss = new ChartJS_Class(items, dss, Chart_Type.Bar, "animation:{animateScale: true}");
-        string graph2 = ss.GenerateChartJS();
+        chart = new ChartJS_Class(items, dss, Chart_Type.Bar, "animation:{animateScale: true}");
+        string graph2 = chart.GenerateChartJS();
 
         // Both charts are created in one onload handler, which is why two separate scripts are
         // joined here.
@@ -275,5 +275,5 @@ public class FR_Class : DB_BaseClass
         return graph;
 
     }
-    #endregion Extars
+    #endregion Extras
 }

@@ -77,13 +77,13 @@ public class TarazJari_Class : DB_BaseClass
     /// Returns 1 when every row was inserted and 0 on any failure; rows inserted before the failure
     /// stay in the table.
     /// </summary>
-    public static int AddBatchToDB(TarazJari_Class FRC, string TaDate)
+    public static int AddBatchToDB(TarazJari_Class TN, string TaDate)
     {
         SqlConnection con = new SqlConnection(ConnectionStringStr);
         con.Open();
         try
         {
-            for (int i = 0; i < FRC.Codes.Count; i++)
+            for (int i = 0; i < TN.Codes.Count; i++)
             {
                 // No column list, so the values must match the table's column order exactly.
                 string Query = @"INSERT INTO [dbo].[TarazJari]           
@@ -91,15 +91,15 @@ public class TarazJari_Class : DB_BaseClass
 
                 SqlCommand cmd = new SqlCommand(Query, con);
 
-                cmd.Parameters.Add(new SqlParameter("@Code", FRC.Codes[i]));
-                cmd.Parameters.Add(new SqlParameter("@TDate", FRC.TDate));
-                cmd.Parameters.Add(new SqlParameter("@EDate", FRC.EDate));
-                cmd.Parameters.Add(new SqlParameter("@MCode", FRC.MCode[i]));
-                cmd.Parameters.Add(new SqlParameter("@MTitle", FRC.MTitle[i]));
-                cmd.Parameters.Add(new SqlParameter("@Gardesh_Bedehkar", FRC.Gardesh_Bed[i]));
-                cmd.Parameters.Add(new SqlParameter("@Gardesh_Bestankar", FRC.Gardesh_Bes[i]));
-                cmd.Parameters.Add(new SqlParameter("@Mande_Bedehkar", FRC.Mande_Bed[i]));
-                cmd.Parameters.Add(new SqlParameter("@Mande_Bestankar", FRC.Mande_Bes[i]));
+                cmd.Parameters.Add(new SqlParameter("@Code", TN.Codes[i]));
+                cmd.Parameters.Add(new SqlParameter("@TDate", TN.TDate));
+                cmd.Parameters.Add(new SqlParameter("@EDate", TN.EDate));
+                cmd.Parameters.Add(new SqlParameter("@MCode", TN.MCode[i]));
+                cmd.Parameters.Add(new SqlParameter("@MTitle", TN.MTitle[i]));
+                cmd.Parameters.Add(new SqlParameter("@Gardesh_Bedehkar", TN.Gardesh_Bed[i]));
+                cmd.Parameters.Add(new SqlParameter("@Gardesh_Bestankar", TN.Gardesh_Bes[i]));
+                cmd.Parameters.Add(new SqlParameter("@Mande_Bedehkar", TN.Mande_Bed[i]));
+                cmd.Parameters.Add(new SqlParameter("@Mande_Bestankar", TN.Mande_Bes[i]));
                 int RowAffected = cmd.ExecuteNonQuery();
             }
 

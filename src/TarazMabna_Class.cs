@@ -30,9 +30,9 @@ public class TarazMabna_Class : DB_BaseClass
         FileInfo newFile = new FileInfo(FileName);
 
         ExcelPackage package = new ExcelPackage(newFile);
-        ExcelWorksheet daneshjooii_file_sheet = package.Workbook.Worksheets["ONVAN"];
+        ExcelWorksheet onvanSheet = package.Workbook.Worksheets["ONVAN"];
         // B2 must hold a date as year/month/day separated by '/'.
-        string DateString = (daneshjooii_file_sheet.Cells["B2"] as ExcelRangeBase).Value.ToString();
+        string DateString = (onvanSheet.Cells["B2"] as ExcelRangeBase).Value.ToString();
         string[] DSplit = DateString.Split('/');
         // Built only to check the parts; a bad or out-of-range part throws here, though the
         // original string is what gets stored.
