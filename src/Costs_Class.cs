@@ -48,7 +48,7 @@ public class Costs_Class : DB_BaseClass
         }
         // The total is taken before it is added, so it never counts itself. With item costs 100
         // and 250 the Total row is 350.
-        Res.Add(new Cost_Items(i, "T", "Total", Convert.ToDecimal(Res.Sum(x => x.ICost))));
+        Res.Add(new Cost_Items(i, "T", "Total", Res.Sum(x => x.ICost)));
         Conn.Close();
 
         return Res;

@@ -46,7 +46,7 @@ public class Debt_Class : DB_BaseClass
         }
         // Summed before it is added, so the total excludes itself. If there are no rows, the total
         // is 0.
-        Res.Add(new Debt_Items("T", "T", Debt_Fields.Bazar, Convert.ToDecimal(Res.Sum(x => x.Cost))));
+        Res.Add(new Debt_Items("T", "T", Debt_Fields.Bazar, Res.Sum(x => x.Cost)));
         Conn.Close();
 
         return Res;

@@ -36,16 +36,16 @@ public class FR_Class : DB_BaseClass
         ExcelWorksheet worksheet = package.Workbook.Worksheets[SheetName];
 
         // Row 1 is the header; reading stops at the first row whose column A is empty.
-        for (int r = 2; (worksheet.Cells["A" + r] as ExcelRangeBase).Value != null; r++)
+        for (int r = 2; worksheet.Cells["A" + r].Value != null; r++)
         {
             FRC.Codes.Add((DateTime.Now.Ticks + r).ToString());
-            FRC.Units.Add(CU((worksheet.Cells["A" + r] as ExcelRangeBase).Text));
-            FRC.Titles.Add(ET((worksheet.Cells["B" + r] as ExcelRangeBase).Text));
-            FRC.Descs.Add((worksheet.Cells["C" + r] as ExcelRangeBase).Text);
-            FRC.TDate.Add((worksheet.Cells["D" + r] as ExcelRangeBase).Text);
+            FRC.Units.Add(CU(worksheet.Cells["A" + r].Text));
+            FRC.Titles.Add(ET(worksheet.Cells["B" + r].Text));
+            FRC.Descs.Add(worksheet.Cells["C" + r].Text);
+            FRC.TDate.Add(worksheet.Cells["D" + r].Text);
             // Convert.ToDecimal turns an empty cell into 0.
-            FRC.E_Rial.Add(Convert.ToDecimal((worksheet.Cells["E" + r] as ExcelRangeBase).Value));
-            FRC.E_Euro.Add(Convert.ToDecimal((worksheet.Cells["F" + r] as ExcelRangeBase).Value));
+            FRC.E_Rial.Add(Convert.ToDecimal(worksheet.Cells["E" + r].Value));
+            FRC.E_Euro.Add(Convert.ToDecimal(worksheet.Cells["F" + r].Value));
         }
 
         return FRC;

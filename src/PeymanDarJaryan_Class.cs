@@ -40,7 +40,7 @@ public class PeymanDarJaryan_Class : DB_BaseClass
         // Searches header columns 3 to 11 for CYear; a year that none of them holds stops the import.
         for (int i = 3; i < 12; i++)
         {
-            if(((ws.Cells[1, i]).Value)?.ToString() == CYear)
+            if(ws.Cells[1, i].Value?.ToString() == CYear)
             {
                 ResCols = i;
                 break;
@@ -56,8 +56,8 @@ public class PeymanDarJaryan_Class : DB_BaseClass
             // The code is the current tick count plus the row number, so rows read within the same
             // tick still get different codes.
             PJ.Code.Add((DateTime.Now.Ticks + i).ToString());
-            PJ.MCode.Add(((ws.Cells[("A" + i.ToString())]).Value).ToString());
-            PJ.Cost.Add(Convert.ToDecimal((ws.Cells[i, ResCols]).Value));
+            PJ.MCode.Add(ws.Cells["A" + i.ToString()].Value.ToString());
+            PJ.Cost.Add(Convert.ToDecimal(ws.Cells[i, ResCols].Value));
         }
 
         return PJ;

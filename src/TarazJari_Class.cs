@@ -47,15 +47,15 @@ public class TarazJari_Class : DB_BaseClass
 
         // Reading stops at the first row whose column A is empty, so a blank code cell ends the
         // import even if rows follow it.
-        for (int r = FirstRow + 1; (worksheet.Cells["A" + r] as ExcelRangeBase).Value != null; r++)
+        for (int r = FirstRow + 1; worksheet.Cells["A" + r].Value != null; r++)
         {
             // Consecutive calls can return the same tick count, so the row number is added to keep
             // the codes of a batch unique.
             TN.Codes.Add((DateTime.Now.Ticks + r).ToString());
-            string MCode = (worksheet.Cells["A" + r] as ExcelRangeBase).Value.ToString();
+            string MCode = worksheet.Cells["A" + r].Value.ToString();
             TN.MCode.Add(MCode);
             // An empty title cell throws here, since Value is null.
-            string MTitle = (worksheet.Cells["B" + r] as ExcelRangeBase).Value.ToString();
+            string MTitle = worksheet.Cells["B" + r].Value.ToString();
             TN.MTitle.Add(MTitle);
             // This sheet carries no turnover columns; turnover is stored as zero and only balances
             // come from columns C and D.
@@ -64,9 +64,9 @@ public class TarazJari_Class : DB_BaseClass
             decimal gBes = 0;
             TN.Gardesh_Bes.Add(gBes);
             // Convert.ToDecimal turns a null cell into 0, and throws on text that is not a number.
-            decimal mbed = Convert.ToDecimal((worksheet.Cells[r, ColBedehkar] as ExcelRangeBase).Value);
+            decimal mbed = Convert.ToDecimal(worksheet.Cells[r, ColBedehkar].Value);
             TN.Mande_Bed.Add(mbed);
-            decimal mBes = Convert.ToDecimal((worksheet.Cells[r, ColBestankar] as ExcelRangeBase).Value);
+            decimal mBes = Convert.ToDecimal(worksheet.Cells[r, ColBestankar].Value);
             TN.Mande_Bes.Add(mBes);
         }
 

@@ -32,7 +32,7 @@ public class TarazMabna_Class : DB_BaseClass
         ExcelPackage package = new ExcelPackage(newFile);
         ExcelWorksheet onvanSheet = package.Workbook.Worksheets["ONVAN"];
         // B2 must hold a date as year/month/day separated by '/'.
-        string DateString = (onvanSheet.Cells["B2"] as ExcelRangeBase).Value.ToString();
+        string DateString = onvanSheet.Cells["B2"].Value.ToString();
         string[] DSplit = DateString.Split('/');
         // Built only to check the parts; a bad or out-of-range part throws here, though the
         // original string is what gets stored.
@@ -57,19 +57,19 @@ public class TarazMabna_Class : DB_BaseClass
             // Tick values may repeat between fast iterations, so the row number is added to keep
             // Code unique.
             tn.Code.Add((DateTime.Now.Ticks + i).ToString());
-            string MCode = (worksheet.Cells["A" + i.ToString()] as ExcelRangeBase).Value.ToString();
+            string MCode = worksheet.Cells["A" + i.ToString()].Value.ToString();
             tn.MCode.Add(MCode);
-            string MTitle = (worksheet.Cells["B" + i.ToString()] as ExcelRangeBase).Value.ToString();
+            string MTitle = worksheet.Cells["B" + i.ToString()].Value.ToString();
             tn.MTitle.Add(MTitle);
             // Columns C–F hold debit turnover, credit turnover, debit balance and credit balance;
             // a null cell becomes 0.
-            decimal GBed = Convert.ToDecimal((worksheet.Cells["C" + i.ToString()] as ExcelRangeBase).Value);
+            decimal GBed = Convert.ToDecimal(worksheet.Cells["C" + i.ToString()].Value);
             tn.Gardesh_Bed.Add(GBed);
-            decimal GBes = Convert.ToDecimal((worksheet.Cells["D" + i.ToString()] as ExcelRangeBase).Value);
+            decimal GBes = Convert.ToDecimal(worksheet.Cells["D" + i.ToString()].Value);
             tn.Gardesh_Bes.Add(GBes);
-            decimal MBed = Convert.ToDecimal((worksheet.Cells["E" + i.ToString()] as ExcelRangeBase).Value);
+            decimal MBed = Convert.ToDecimal(worksheet.Cells["E" + i.ToString()].Value);
             tn.Mande_Bed.Add(MBed);
-            decimal MBes = Convert.ToDecimal((worksheet.Cells["F" + i.ToString()] as ExcelRangeBase).Value);
+            decimal MBes = Convert.ToDecimal(worksheet.Cells["F" + i.ToString()].Value);
             tn.Mande_Bes.Add(MBes);
         }
         return tn;
