@@ -160,7 +160,6 @@ public class Costs_Class : DB_BaseClass
     /// </summary>
     public static string DrawProfitChart(string FromDate, string ToDate)
     {
-        string[] col12 = new string[2];
         int[] rgb1 = new int[3];
         string col1, col2, col3, col4, col5, col6;
         col1 = col2 = col3 = col4 = col5 = col6 = "";

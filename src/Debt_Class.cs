@@ -37,12 +37,9 @@ public class Debt_Class : DB_BaseClass
         SqlDataAdapter sda = new SqlDataAdapter(Sqlcomm);
         sda.Fill(Dt);
 
-        int i = 0;
-
         foreach (DataRow dr in Dt.Rows)
         {
             Res.Add(new Debt_Items("", dr[0].ToString(), Debt_Fields.Bazar, Convert.ToDecimal(dr[1].ToString())));
-            i++;
         }
         // Summed before it is added, so the total excludes itself. If there are no rows, the total
         // is 0.

@@ -80,7 +80,7 @@ public class FR_Class : DB_BaseClass
                 Sqlcomm.Parameters.Add(new SqlParameter("@E_Euro", FRC.E_Euro[i]));
                 Sqlcomm.Parameters.Add(new SqlParameter("@E_Rial", FRC.E_Rial[i]));
 
-                int rowInserted = Sqlcomm.ExecuteNonQuery();
+                Sqlcomm.ExecuteNonQuery();
 
 
 
@@ -209,8 +209,6 @@ public class FR_Class : DB_BaseClass
         if (Dt.Rows.Count == 0) { Conn.Close(); return null; }
 
         string col1 = "\"rgba( 71,39,39,0.5)\"";
-        string col2 = "\"rgba(71,39,39,0.8)\"";
-        string col3 = "\"rgba( 71,39,39,0.75)\"";
         string col4 = "\"rgba( 71,39,39,1)\"";
 
         DataSets ds = new DataSets();

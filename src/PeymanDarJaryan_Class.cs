@@ -86,7 +86,7 @@ public class PeymanDarJaryan_Class : DB_BaseClass
                     Sqlcomm.Parameters.Add(new SqlParameter("@TDate", PJ.TDate));
                     Sqlcomm.Parameters.Add(new SqlParameter("@Cost", PJ.Cost[i]));
 
-                    int rowInserted = Sqlcomm.ExecuteNonQuery();
+                    Sqlcomm.ExecuteNonQuery();
                 }   
 
         Conn.Close();

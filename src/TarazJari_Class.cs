@@ -100,7 +100,7 @@ public class TarazJari_Class : DB_BaseClass
                 cmd.Parameters.Add(new SqlParameter("@Gardesh_Bestankar", TN.Gardesh_Bes[i]));
                 cmd.Parameters.Add(new SqlParameter("@Mande_Bedehkar", TN.Mande_Bed[i]));
                 cmd.Parameters.Add(new SqlParameter("@Mande_Bestankar", TN.Mande_Bes[i]));
-                int RowAffected = cmd.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
             }
 
             // Closing here and in the catch releases the connection on both paths.

@@ -40,8 +40,7 @@ public class TarazMabna_Class : DB_BaseClass
         tn.TDate = DateString;
         ExcelWorksheet worksheet = package.Workbook.Worksheets["tarazmabna"];
 
-        string Code = DateTime.Now.Ticks.ToString();
-        tn.EDate = Code;
+        tn.EDate = DateTime.Now.Ticks.ToString();
         tn.Code = new List<string>();
         tn.MCode = new List<string>();
         tn.MTitle = new List<string>();
@@ -98,7 +97,7 @@ public class TarazMabna_Class : DB_BaseClass
             cmd.Parameters.Add(new SqlParameter("@Gardesh_Bestankar", TN.Gardesh_Bes[i]));
             cmd.Parameters.Add(new SqlParameter("@Mande_Bedehkar", TN.Mande_Bed[i]));
             cmd.Parameters.Add(new SqlParameter("@Mande_Bestankar", TN.Mande_Bes[i]));
-            int RowAffected = cmd.ExecuteNonQuery();
+            cmd.ExecuteNonQuery();
         }
         con.Close();
         return 0;
